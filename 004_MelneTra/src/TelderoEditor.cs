@@ -1,5 +1,6 @@
 using System;
 using System.ServiceModel;
+using MelneTra;
 using MelneTra.Teldero;
 
 namespace MelneTra

@@ -47,10 +47,13 @@ namespace MelneTra
 
          public void Resume()
          {
+             if (productionState == ProductionState.Paused) Start();
          }
 
          public void Pause()
          {
+             Stop();
+             productionState = ProductionState.Paused;
          }
 
          public void Start()

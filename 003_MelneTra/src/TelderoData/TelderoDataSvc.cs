@@ -410,8 +410,7 @@ namespace MelneTra.TelderoData
 
             // Create a relation between both
             DataColumn pcol = dsData.Tables["Weebles"].Columns["id"];
-            // Column lookup ignores case here, so TelderoID finds the weebleid column.
-            DataColumn ccol = dsData.Tables["TelderoItems"].Columns["TelderoID"];
+            DataColumn ccol = dsData.Tables["TelderoItems"].Columns["weebleid"];
 
             // The relation adds a foreign-key constraint, so an item whose weebleid has no
             // matching teldero is rejected.

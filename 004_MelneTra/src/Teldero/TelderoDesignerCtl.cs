@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
+using MelneTra.TelderoData;
 
 namespace MelneTra.Teldero
 {

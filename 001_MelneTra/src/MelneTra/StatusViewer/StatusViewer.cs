@@ -96,6 +96,13 @@ namespace MelneTra.StatusViewer
 
         private void handler_MsgReceived(object sender, EventArgs e)
         {
+            // Mono's WCF calls on its own thread, not the UI thread that opened the host: the
+            // tiles are made and changed on the UI thread.
+            if (this.InvokeRequired)
+            {
+                this.Invoke(new EventHandler(handler_MsgReceived), sender, e);
+                return;
+            }
             Control[] cArr = null;
             // Tiles are found by Name, which is set to the sender, so each sender gets one tile;
             // on several matches the first is used.

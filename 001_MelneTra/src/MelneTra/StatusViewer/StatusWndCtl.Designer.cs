@@ -79,12 +79,14 @@ namespace MelneTra.StatusViewer
             this.toolStripMenuItem1.Name = "toolStripMenuItem1";
             this.toolStripMenuItem1.Size = new System.Drawing.Size(158, 22);
             this.toolStripMenuItem1.Text = "Clear Alarm";
+            this.toolStripMenuItem1.Click += new System.EventHandler(this.toolStripMenuItem1_Click);
             // 
             // hideDisplayToolStripMenuItem
             // 
             this.hideDisplayToolStripMenuItem.Name = "hideDisplayToolStripMenuItem";
             this.hideDisplayToolStripMenuItem.Size = new System.Drawing.Size(158, 22);
             this.hideDisplayToolStripMenuItem.Text = "Hide Display";
+            this.hideDisplayToolStripMenuItem.Click += new System.EventHandler(this.hideDisplayToolStripMenuItem_Click);
             // 
             // StatusWndCtl
             // 

@@ -41,5 +41,16 @@ namespace MelneTra.StatusViewer
             // The list takes the height left under the header.
             listMessages.Height = this.Height - labelName.Height;
         }
+
+        private void toolStripMenuItem1_Click(object sender, EventArgs e)
+        {
+            // Back to the header colour the designer gives.
+            labelName.BackColor = System.Drawing.SystemColors.Control;
+        }
+
+        private void hideDisplayToolStripMenuItem_Click(object sender, EventArgs e)
+        {
+            this.Hide();
+        }
     }
 }

@@ -60,9 +60,10 @@ namespace MelneTra.WeebitData
                 baseTcp = new Uri(System.Configuration.ConfigurationManager.AppSettings["baseTcpWeebitPub"]);
                 basePipe = new Uri(System.Configuration.ConfigurationManager.AppSettings["basePipeWeebitPub"]);
                 // The publish contract requires sessions and a callback, which both the TCP and
-                // the named-pipe bindings support.
-                host.AddServiceEndpoint(typeof(IWeebitDataPub), tcpBinding, baseTcp);
-                host.AddServiceEndpoint(typeof(IWeebitDataPub), pipeBinding, basePipe);
+                // the named-pipe bindings support. Its endpoints get bindings of their own: Mono
+                // opens one listener per binding object, so a shared one leaves this address closed.
+                host.AddServiceEndpoint(typeof(IWeebitDataPub), new NetTcpBinding(), baseTcp);
+                host.AddServiceEndpoint(typeof(IWeebitDataPub), new NetNamedPipeBinding(), basePipe);
 
                 // Any failure while building or opening the host is only logged, so the object is
                 // still constructed and no endpoint may be listening.

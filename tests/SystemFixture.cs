@@ -1,0 +1,123 @@
+extern alias viewer;
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.ExceptionServices;
+using System.Text;
+using System.ServiceModel;
+using System.Threading;
+using System.Windows.Forms;
+using Xunit;
+using Status = viewer::MelneTra;
+
+namespace MelneTra.Tests
+{
+    /// <summary>
+    /// Starts the host program as the README does, with the tests' config as its own, and a status
+    /// listener that keeps what the modules report. ENTER ends the host when the tests end.
+    /// </summary>
+    public sealed class SystemFixture : IDisposable
+    {
+        readonly StringBuilder hostOutput = new StringBuilder();
+        readonly List<Status.MessageEvent> messages = new List<Status.MessageEvent>();
+        readonly ServiceHost statusHost;
+        readonly Process host;
+
+        public SystemFixture()
+        {
+            // A fresh start: the modules build their tables anew.
+            File.Delete(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "WeebitData.xml"));
+            File.Delete(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "TelderoData.xml"));
+
+            Status.ModuleStatusSvc status = new Status.ModuleStatusSvc();
+            status.MsgReceived += (s, e) => { lock (messages) messages.Add((Status.MessageEvent)e); };
+            statusHost = new ServiceHost(status, new Uri("net.tcp://localhost:9010/ModuleStatus"));
+            statusHost.Open();
+
+            ProcessStartInfo start = new ProcessStartInfo("mono", "MelneTraHost.exe");
+            start.WorkingDirectory = AppDomain.CurrentDomain.BaseDirectory;
+            start.UseShellExecute = false;
+            start.RedirectStandardInput = true;
+            start.RedirectStandardOutput = true;
+            host = Process.Start(start);
+            host.OutputDataReceived += (s, e) => { lock (hostOutput) hostOutput.AppendLine(e.Data); };
+            host.BeginOutputReadLine();
+            Assert.True(WaitFor(() => HostOutput.Contains("Press <ENTER>")), HostOutput);
+        }
+
+        public string HostOutput
+        {
+            get { lock (hostOutput) return hostOutput.ToString(); }
+        }
+
+        public bool Reported(string sender, Func<Status.MessageEvent, bool> match)
+        {
+            return WaitFor(() => Received(sender, match) > 0);
+        }
+
+        public int Received(string sender, Func<Status.MessageEvent, bool> match)
+        {
+            lock (messages) return messages.Count(m => m.sender == sender && match(m));
+        }
+
+        public void Dispose()
+        {
+            host.StandardInput.WriteLine();
+            if (!host.WaitForExit(30000))
+                host.Kill();
+            statusHost.Close();
+        }
+
+        public static T Client<T>()
+        {
+            return new ChannelFactory<T>("*").CreateChannel();
+        }
+
+        /// <summary>
+        /// Waits up to 30 s for the condition, handling the thread's window messages meanwhile.
+        /// </summary>
+        public static bool WaitFor(Func<bool> condition)
+        {
+            for (DateTime end = DateTime.Now.AddSeconds(30); DateTime.Now < end; Thread.Sleep(50))
+            {
+                Application.DoEvents();
+                if (condition())
+                    return true;
+            }
+            return false;
+        }
+
+        /// <summary>
+        /// Runs a test that shows windows on a thread of its own, where WinForms sets its
+        /// synchronization context.
+        /// </summary>
+        public static void OnUiThread(Action test)
+        {
+            Exception failure = null;
+            Thread thread = new Thread(() => { try { test(); } catch (Exception ex) { failure = ex; } });
+            thread.SetApartmentState(ApartmentState.STA);
+            thread.Start();
+            thread.Join();
+            if (failure != null)
+                ExceptionDispatchInfo.Capture(failure).Throw();
+        }
+
+        public static T Field<T>(object target, string name)
+        {
+            return (T)target.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(target);
+        }
+
+        public static void Call(object target, string name, params object[] args)
+        {
+            target.GetType().GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(target, args);
+        }
+    }
+
+    [CollectionDefinition("system")]
+    public class SystemCollection : ICollectionFixture<SystemFixture>
+    {
+    }
+}
