@@ -1,5 +1,6 @@
 extern alias viewer;
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
@@ -90,17 +91,28 @@ namespace MelneTra.Tests
             return false;
         }
 
+        static readonly BlockingCollection<Action> uiWork = StartUiThread();
+
+        static BlockingCollection<Action> StartUiThread()
+        {
+            BlockingCollection<Action> work = new BlockingCollection<Action>();
+            Thread thread = new Thread(() => { foreach (Action action in work.GetConsumingEnumerable()) action(); });
+            thread.IsBackground = true;
+            thread.SetApartmentState(ApartmentState.STA);
+            thread.Start();
+            return work;
+        }
+
         /// <summary>
-        /// Runs a test that shows windows on a thread of its own, where WinForms sets its
-        /// synchronization context.
+        /// Runs a test that shows windows on the one UI thread that all such tests share, as a
+        /// program has one: WinForms keeps its synchronization context for that thread.
         /// </summary>
         public static void OnUiThread(Action test)
         {
             Exception failure = null;
-            Thread thread = new Thread(() => { try { test(); } catch (Exception ex) { failure = ex; } });
-            thread.SetApartmentState(ApartmentState.STA);
-            thread.Start();
-            thread.Join();
+            ManualResetEvent done = new ManualResetEvent(false);
+            uiWork.Add(() => { try { test(); } catch (Exception ex) { failure = ex; } done.Set(); });
+            done.WaitOne();
             if (failure != null)
                 ExceptionDispatchInfo.Capture(failure).Throw();
         }
