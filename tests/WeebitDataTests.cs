@@ -1,6 +1,7 @@
 extern alias viewer;
 using System.Collections.Generic;
 using System.ServiceModel;
+using System.Threading;
 using MelneTra.WeebitData;
 using Xunit;
 
@@ -53,7 +54,7 @@ namespace MelneTra.Tests
         }
 
         [Fact]
-        public void TellsSubscribersOfNewAndUpdatedWeebits()
+        public void TellsSubscribersOfNewAndUpdatedWeebitsUntilTheyUnsubscribe()
         {
             Subscriber subscriber = new Subscriber();
             IWeebitDataPub pub = new DuplexChannelFactory<IWeebitDataPub>(new InstanceContext(subscriber), "*").CreateChannel();
@@ -63,6 +64,9 @@ namespace MelneTra.Tests
             Assert.True(weebits.UpdateWeebit(Weebit("notice", 4)));
             Assert.True(SystemFixture.WaitFor(() => subscriber.Changes == 2));
             pub.Unsubscribe();
+            Assert.True(weebits.NewWeebit(Weebit("after", 1)));
+            Thread.Sleep(1000);
+            Assert.Equal(2, subscriber.Changes);
         }
     }
 }

@@ -359,16 +359,9 @@ namespace MelneTra.WeebitData
             {
                 IWeebitChangedHandler sub = OperationContext.Current.GetCallbackChannel<IWeebitChangedHandler>();
 
-                // The loop breaks right after Remove, so the list is never enumerated after it has
-                // changed.
-                foreach (IWeebitChangedHandler item in subscribers)
-                {
-                    if (item == sub)
-                    {
-                        subscribers.Remove(sub);
-                        break;
-                    }
-                }
+                // Mono's callback proxies don't equal even themselves, so the session tells which
+                // subscriber this is.
+                subscribers.RemoveAll(item => ((IContextChannel)item).SessionId == ((IContextChannel)sub).SessionId);
             }   
         }
 
