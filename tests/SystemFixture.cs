@@ -7,7 +7,6 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Runtime.ExceptionServices;
-using System.Text;
 using System.ServiceModel;
 using System.Threading;
 using System.Windows.Forms;
@@ -22,7 +21,6 @@ namespace MelneTra.Tests
     /// </summary>
     public sealed class SystemFixture : IDisposable
     {
-        readonly StringBuilder hostOutput = new StringBuilder();
         readonly List<Status.MessageEvent> messages = new List<Status.MessageEvent>();
         readonly ServiceHost statusHost;
         readonly Process host;
@@ -38,20 +36,24 @@ namespace MelneTra.Tests
             statusHost = new ServiceHost(status, new Uri("net.tcp://localhost:9010/ModuleStatus"));
             statusHost.Open();
 
-            ProcessStartInfo start = new ProcessStartInfo("mono", "MelneTraHost.exe");
+            // The host writes to a file: with its output read through a pipe, the modules'
+            // listeners under Mono now and then stopped accepting.
+            File.Delete(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "MelneTraHost.log"));
+            ProcessStartInfo start = new ProcessStartInfo("sh", "-c \"exec mono MelneTraHost.exe > MelneTraHost.log 2>&1\"");
             start.WorkingDirectory = AppDomain.CurrentDomain.BaseDirectory;
             start.UseShellExecute = false;
             start.RedirectStandardInput = true;
-            start.RedirectStandardOutput = true;
             host = Process.Start(start);
-            host.OutputDataReceived += (s, e) => { lock (hostOutput) hostOutput.AppendLine(e.Data); };
-            host.BeginOutputReadLine();
             Assert.True(WaitFor(() => HostOutput.Contains("Press <ENTER>")), HostOutput);
         }
 
         public string HostOutput
         {
-            get { lock (hostOutput) return hostOutput.ToString(); }
+            get
+            {
+                using (FileStream log = new FileStream(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "MelneTraHost.log"), FileMode.OpenOrCreate, FileAccess.Read, FileShare.ReadWrite))
+                    return new StreamReader(log).ReadToEnd();
+            }
         }
 
         public bool Reported(string sender, Func<Status.MessageEvent, bool> match)
