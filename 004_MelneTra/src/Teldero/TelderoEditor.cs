@@ -82,7 +82,8 @@ namespace MelneTra.Teldero
             designer.Clear();
             foreach (TelderoItem item in teldero.Recipe)
             {
-                WeebitData.WeebitData weebit = weebitData.GetWeebit(item.WeebitName);
+                // The weebit list is current: DataChanged reloads it.
+                WeebitData.WeebitData weebit = Array.Find(weebits, w => w.Name == item.WeebitName);
                 TelderoDesignerCtl.DesignerItem di = new TelderoDesignerCtl.DesignerItem(item.WeebitName, new SizeF(weebit.Length, weebit.Width), Color.FromArgb(weebit.WeebitColor));
                 di.ID = item.ID;
                 di.position = new PointF(item.CenterX, item.CenterY);
