@@ -89,7 +89,7 @@ namespace MelneTra.MelneTraHost
 
 			try
 			{
-				ModulesSection section = ConfigurationManager.GetSection("MelneTraModules") as ModulesSection;
+				ModulesSection section = ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None).GetSection("MelneTraModules") as ModulesSection;
 
 				ModulesCollection Modules = section.Modules;
 
@@ -164,7 +164,7 @@ namespace MelneTra.MelneTraHost
 			System.Collections.ArrayList configuredmodules = new System.Collections.ArrayList();
 			try
 			{
-				ModulesSection section = ConfigurationManager.GetSection("MelneTraModules") as ModulesSection;
+				ModulesSection section = ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None).GetSection("MelneTraModules") as ModulesSection;
 
 				ModulesCollection Modules = section.Modules;
 
@@ -204,7 +204,9 @@ namespace MelneTra.MelneTraHost
 		{
 			try
 			{
-				ModulesSection section = ConfigurationManager.GetSection("MelneTraModules") as ModulesSection;
+				// The file is read anew, not from the cached section, so that modules added to it
+				// since the start appear.
+				ModulesSection section = ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None).GetSection("MelneTraModules") as ModulesSection;
 
 				ModulesCollection Modules = section.Modules;
 
@@ -263,10 +265,20 @@ namespace MelneTra.MelneTraHost
 			}
 		}
 
+		/// <summary>
+		/// A host that is not IDisposable, or whose Dispose throws, is logged, so the caller still
+		/// unloads its domain and goes on with the other modules.
+		/// </summary>
 		public void Dispose()
 		{
-			// The host type must implement IDisposable, otherwise this cast throws.
-			if (host != null) ((IDisposable)host).Dispose();
+			try
+			{
+				if (host != null) ((IDisposable)host).Dispose();
+			}
+			catch (Exception ex)
+			{
+				EventLog.WriteEntry("MelneTra", "MelneTraHostSvc:Failed to dispose module. Error:" + ex.Message);
+			}
 		}
 
 		/// <summary>

@@ -33,6 +33,9 @@ namespace MelneTra.MelneTraHost
 			catch (Exception ex)
 			{
 				consolemsg.Append("Failed initializing service. Error:" + ex.Message);
+				// A host that failed to open is aborted here, since Close would throw at the end.
+				if (serviceHost != null) serviceHost.Abort();
+				serviceHost = null;
 			}
 
 			Console.WriteLine(consolemsg.ToString());
@@ -41,11 +44,11 @@ namespace MelneTra.MelneTraHost
 			Console.WriteLine();
 			Console.ReadLine();
 
-			// Modules are disposed before the host closes, so a call arriving in between would
-			// reach disposed loaders.
-			service.Dispose();
+			// The host closes first, letting calls in flight finish, and then the modules are
+			// disposed, so no call reaches disposed loaders.
 			if (serviceHost != null)
 				serviceHost.Close();
+			service.Dispose();
 		}
 	}
 }

@@ -91,14 +91,22 @@ namespace MelneTra
              while (parent.stopStatus == false)
              {
                  // A fresh client per pass is disposed before the sleep, so no channel is held
-                 // open between heartbeats.
-                 using (ModuleStatusSvcClient statusSvc = new ModuleStatusSvcClient())
+                 // open between heartbeats. A failed send is logged and the heartbeat goes on, so
+                 // an absent status viewer does not end the process.
+                 try
                  {
-                     StatusMsg sm = new StatusMsg();
-                     sm.sender = moduleName;
-                     sm.msg = "Running:" + System.DateTime.Now.ToShortTimeString();
-                     sm.state = StateIndicator.Info;
-                     statusSvc.ProcessMessage(sm);
+                     using (ModuleStatusSvcClient statusSvc = new ModuleStatusSvcClient())
+                     {
+                         StatusMsg sm = new StatusMsg();
+                         sm.sender = moduleName;
+                         sm.msg = "Running:" + System.DateTime.Now.ToShortTimeString();
+                         sm.state = StateIndicator.Info;
+                         statusSvc.ProcessMessage(sm);
+                     }
+                 }
+                 catch (Exception e)
+                 {
+                     EventLog.WriteEntry("MelneTra", "FenvaVel-Error:" + e.Message);
                  }
 
                  System.Threading.Thread.Sleep(5000);
@@ -136,15 +144,17 @@ namespace MelneTra
              }
              catch (Exception e)
              {
-                 // Startup failures are only logged; the constructor returns and the service is
-                 // not listening.
+                 // Startup failures are logged and thrown on, with the host aborted.
                  EventLog.WriteEntry("MelneTra", "FenvaVel-Error:" + e.Message);
+                 if (host != null) host.Abort();
+                 throw;
              }
          }
 
          public void Dispose()
          {
              productionSvc.Stop();
+             host.Close();
          }
      }
 }

@@ -36,9 +36,11 @@ namespace MelneTra.MelneTraPublisher
             }
             catch (Exception ex)
             {
-                // Startup failures are only logged, so the host object still exists with the
-                // service not listening.
+                // Startup failures are logged and thrown on, with the host aborted, so the caller
+                // knows that the service is not listening.
                 EventLog.WriteEntry("MelneTra", "PelvoNex-Error:" + ex.Message);
+                if (host != null) host.Abort();
+                throw;
             }
         }
 

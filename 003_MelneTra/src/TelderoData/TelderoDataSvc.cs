@@ -13,7 +13,7 @@ namespace MelneTra.TelderoData
 {
     /// <summary>
     /// Hosts one shared TelderoDataSvc instance over TCP and named pipes. Failures while starting
-    /// are written to the Application event log and the host stays unopened.
+    /// are written to the Application event log and thrown to the caller.
     /// </summary>
     public class TelderoDataSvcHost : IDisposable
     {
@@ -48,14 +48,15 @@ namespace MelneTra.TelderoData
                 host.AddServiceEndpoint(typeof(ITelderoData), netTcpTelderoDataSvcBnd, baseTcpTelderoDataSvcAddress);
                 host.AddServiceEndpoint(typeof(ITelderoData), netPipeTelderoDataSvcBnd, basePipeTelderoDataSvcAddress);
 
-                // Opening fails if the ports or pipe names are already in use. Only the message is
-                // logged, with no stack trace.
+                // Opening fails if the ports or pipe names are already in use. The message is
+                // logged, the host aborted and the error thrown on.
                 host.Open();
             }
             catch (Exception ex)
             {
                 EventLog.WriteEntry("MelneTra", "TelderoDataSvc-Error:" + ex.Message);
-
+                if (host != null) host.Abort();
+                throw;
             }
 
         }
@@ -65,10 +66,11 @@ namespace MelneTra.TelderoData
         #region IDisposable Members
 
         /// <summary>
-        /// Does not close the host, so the listeners stay open until the process ends.
+        /// Closes the host, so its port and pipe are free again.
         /// </summary>
         public void Dispose()
         {
+            host.Close();
         }
 
         #endregion
@@ -131,6 +133,8 @@ namespace MelneTra.TelderoData
                     // with WriteSchema. A file without that schema would load every column as a
                     // string.
                     dsData.ReadXml(exePath + @"\TelderoData.xml");
+                    // The rows read count as saved, so a failed change rejects only itself.
+                    dsData.AcceptChanges();
                 }
                 else
                 {
@@ -313,15 +317,18 @@ namespace MelneTra.TelderoData
 
                     // Save changes
                     string exePath = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
-                    // Changes to earlier rows are kept in memory even if a later item or this
-                    // write fails, so the memory and the file can differ.
+                    // If a later item or this write fails, the catch rejects the changes made
+                    // to earlier rows, so the memory and the file stay alike.
                     dsData.WriteXml(exePath + @"\TelderoData.xml", XmlWriteMode.WriteSchema);
+                    dsData.AcceptChanges();
 
                     ok = true;
                 }
             }
             catch (Exception ex)
             {
+                // What the failed call changed in memory goes back to the saved state.
+                dsData.RejectChanges();
                 using (ModuleStatusSvcClient modstatus = new ModuleStatusSvcClient())
                 {
                     StatusMsg msg = new StatusMsg();
@@ -354,8 +361,8 @@ namespace MelneTra.TelderoData
                 dr["name"] = teldero.Name;
                 dr["description"] = teldero.Description;
 
-                // If Recipe is null, the loop throws after this row is added. The teldero then
-                // stays in memory without items, and the file is not written.
+                // If Recipe is null, the loop throws after this row is added; the catch then
+                // rejects the row and its items, and the file is not written.
                 dsData.Tables["Weebles"].Rows.Add(dr);
 
                 // Add recipe items
@@ -376,11 +383,14 @@ namespace MelneTra.TelderoData
 
                 string exePath = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
                 dsData.WriteXml(exePath + @"\TelderoData.xml", XmlWriteMode.WriteSchema);
+                dsData.AcceptChanges();
 
                 ok = true;
             }
             catch (Exception ex)
             {
+                // What the failed call changed in memory goes back to the saved state.
+                dsData.RejectChanges();
                 using (ModuleStatusSvcClient modstatus = new ModuleStatusSvcClient())
                 {
                     StatusMsg msg = new StatusMsg();

@@ -197,14 +197,15 @@ namespace MelneTra.Teldero
 
         private void pictureBox1_Paint(object sender, PaintEventArgs e)
         {
-            SolidBrush br = new SolidBrush(Color.Black);
-            Font fnt = new Font("Arial", 8);
+            // The brushes, font and formats are disposed after use, so repaints hold no GDI handles.
+            using (SolidBrush br = new SolidBrush(Color.Black))
+            using (Font fnt = new Font("Arial", 8))
             foreach (DesignerItem di in telderoItems)
+            using (StringFormat format = new StringFormat())
             {
-                StringFormat format = new StringFormat();
                 if (di.rotated)
                 {
-                    format = new StringFormat(StringFormatFlags.DirectionVertical);
+                    format.FormatFlags = StringFormatFlags.DirectionVertical;
                 }
                 RectangleF rect = GetSceenItemRect(di);
                 
@@ -213,15 +214,18 @@ namespace MelneTra.Teldero
                 // Pinned items are drawn with diagonal hatching and the item being dragged with
                 // cross hatching. The name is centred using its measured size, and it is written
                 // vertically when the item is rotated.
+                Brush fill;
                 if (di.isPinned)
-                    e.Graphics.FillRectangle(new System.Drawing.Drawing2D.HatchBrush(System.Drawing.Drawing2D.HatchStyle.BackwardDiagonal,Color.Black, di.ItemColor), rect.Left, rect.Top, rect.Width, rect.Height);
+                    fill = new System.Drawing.Drawing2D.HatchBrush(System.Drawing.Drawing2D.HatchStyle.BackwardDiagonal,Color.Black, di.ItemColor);
                 else
                 {
                     if (selectedItem != null && selectedItem == di)
-                        e.Graphics.FillRectangle(new System.Drawing.Drawing2D.HatchBrush(System.Drawing.Drawing2D.HatchStyle.Cross, Color.Black, di.ItemColor), rect.Left, rect.Top, rect.Width, rect.Height);
+                        fill = new System.Drawing.Drawing2D.HatchBrush(System.Drawing.Drawing2D.HatchStyle.Cross, Color.Black, di.ItemColor);
                     else
-                        e.Graphics.FillRectangle(new SolidBrush(di.ItemColor), rect.Left, rect.Top, rect.Width, rect.Height);
+                        fill = new SolidBrush(di.ItemColor);
                 }
+                using (fill)
+                    e.Graphics.FillRectangle(fill, rect.Left, rect.Top, rect.Width, rect.Height);
                     e.Graphics.DrawString(di.ItemName, fnt, br, (float)((float)rect.Left+((float)rect.Width-s.Width)/2), (float)((float)rect.Top+((float)rect.Height-s.Height)/2),format);
             }
         }

@@ -43,6 +43,7 @@ namespace MelneTra.FenvaVel
             if ((statusThread != null) && (statusThread.IsAlive))
                 statusThread.Join();
             statusThread = null;
+            productionState = ProductionState.Stopped;
         }
 
         [OperationBehavior]
@@ -59,9 +60,13 @@ namespace MelneTra.FenvaVel
         public void Start()
         {
             stopStatus = false;
+            // A heartbeat still running from an earlier Start is told to stop, so only one sends.
+            if (statusThreadHelper != null)
+                statusThreadHelper.RequestStop();
             statusThreadHelper = new ThreadHelper(5, ref stopStatus);
             statusThread = new Thread(new ThreadStart(statusThreadHelper.Process));
             statusThread.Start();
+            productionState = ProductionState.Running;
         }
         #endregion
 
@@ -98,13 +103,22 @@ namespace MelneTra.FenvaVel
                 string sender = "W" + randomStart.Next(1, numberOfWindows);
 
 
-                using (var proxy = new ModuleStatusSvcClient())
+                // A failed send is logged and the loop goes on, so the process stays up.
+                try
                 {
-                    var msg = new StatusMsg();
-                    msg.sender = sender;
-                    msg.msg = DateTime.Now.ToShortTimeString();
+                    using (var proxy = new ModuleStatusSvcClient())
+                    {
+                        var msg = new StatusMsg();
+                        msg.sender = sender;
+                        msg.msg = DateTime.Now.ToShortTimeString();
+                        msg.state = StateIndicator.Info;
 
-                    proxy.ProcessMessage(msg);
+                        proxy.ProcessMessage(msg);
+                    }
+                }
+                catch (Exception e)
+                {
+                    EventLog.WriteEntry("MelneTra", "FenvaVel-Error:" + e.Message);
                 }
 
                 // One status message is sent about every five seconds until a stop is requested.

@@ -41,9 +41,10 @@ namespace MelneTra.FenvaVel
             }
             catch (Exception oError)
             {
-                // Setup failures are only logged, and the constructor still returns, so the host
-                // may not be open.
+                // Setup failures are logged and thrown on, with the host aborted.
                 EventLog.WriteEntry("MelneTra", "FenvaVel-Error:" + oError.Message);
+                if (host != null) host.Abort();
+                throw;
             }
         }
         #endregion
@@ -51,6 +52,7 @@ namespace MelneTra.FenvaVel
         #region IDisposable Members
         public void Dispose()
         {
+            host.Close();
         }
         #endregion
     }

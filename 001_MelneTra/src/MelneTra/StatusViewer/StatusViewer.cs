@@ -28,6 +28,12 @@ namespace MelneTra.StatusViewer
             {
                 components.Dispose();
             }
+            // The listener closes with the viewer, not before.
+            if (disposing && host != null)
+            {
+                host.Close();
+                host = null;
+            }
             base.Dispose(disposing);
         }
 
@@ -90,6 +96,8 @@ namespace MelneTra.StatusViewer
                     // Failures are logged and not rethrown, so the control still loads without a
                     // listener.
                     EventLog.WriteEntry("MelneTra", "StatusViewer-Error:" + ex.Message);
+                    if (host != null) host.Abort();
+                    host = null;
                 }
             }
         }
@@ -146,7 +154,8 @@ namespace MelneTra.StatusViewer
 
         private void StatusViewer_ControlRemoved(object sender, ControlEventArgs e)
         {
-            host.Close();
+            // The other tiles close the gap; the listener stays open for later messages.
+            RearrangeControls();
         }
 
         private Color TranslateStateColor(StateIndicator state)

@@ -10,6 +10,12 @@ namespace MelneTra.StatusViewerCtl
             {
                 components.Dispose();
             }
+            // The listener closes with the viewer, not before.
+            if (disposing && host != null)
+            {
+                host.Close();
+                host = null;
+            }
             base.Dispose(disposing);
         }
 

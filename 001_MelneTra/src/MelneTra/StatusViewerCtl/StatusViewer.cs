@@ -38,6 +38,8 @@ namespace MelneTra.StatusViewerCtl
                 catch (Exception ex)
                 {
                     EventLog.WriteEntry("MelneTra", "StatusViewer-Error:" + ex.Message);
+                    if (host != null) host.Abort();
+                    host = null;
                 }
             }
         }
@@ -100,7 +102,8 @@ namespace MelneTra.StatusViewerCtl
 
         private void StatusViewer_ControlRemoved(object sender, ControlEventArgs e)
         {
-            host.Close();
+            // The other panels close the gap; the listener stays open for later messages.
+            RearrangeControls();
         }
 
         private Color TranslateStateColor(StateIndicator state)
@@ -126,7 +129,7 @@ namespace MelneTra.StatusViewerCtl
         }
     }
 
-    [DataContract]
+    [DataContract(Namespace = "http://MelneTra")]
     public class StatusMsg
     {
         [DataMember]
@@ -164,7 +167,10 @@ namespace MelneTra.StatusViewerCtl
         #endregion
     }
 
-    [ServiceContract]
+    /// <summary>
+    /// The senders' namespace, so that their actions and messages match.
+    /// </summary>
+    [ServiceContract(Namespace = "http://MelneTra")]
     public interface IModuleStatusSvc
     {
         /// <summary>

@@ -65,18 +65,21 @@ namespace MelneTra.WeebitData
                 host.AddServiceEndpoint(typeof(IWeebitDataPub), new NetTcpBinding(), baseTcp);
                 host.AddServiceEndpoint(typeof(IWeebitDataPub), new NetNamedPipeBinding(), basePipe);
 
-                // Any failure while building or opening the host is only logged, so the object is
-                // still constructed and no endpoint may be listening.
+                // A failure while building or opening the host is logged and thrown on, with the
+                // host aborted, so the caller knows that nothing listens.
                 host.Open();
             }
             catch (Exception e)
             {
                 EventLog.WriteEntry("MelneTra", "WeebitDataSvc-Error:" + e.Message);
+                if (host != null) host.Abort();
+                throw;
             }
         }
 
         public void Dispose()
         {           
+            host.Close();
         }
     }
 
@@ -103,6 +106,8 @@ namespace MelneTra.WeebitData
                 if (File.Exists(pgmPath + "\\WeebitData.xml"))
                 {
                     dtData.ReadXml(pgmPath + "\\WeebitData.xml");
+                    // The rows read count as saved, so a failed change rejects only itself.
+                    dtData.AcceptChanges();
                 }
                 else
                 {
@@ -211,6 +216,7 @@ namespace MelneTra.WeebitData
                     // rebuilds the column types, the unique name column and the id key without
                     // CreateTableSchema.
                     dtData.WriteXml(pgmPath + "\\WeebitData.xml", XmlWriteMode.WriteSchema);
+                    dtData.AcceptChanges();
                     retval = true;
                     // Notification runs on its own thread so a slow or unreachable subscriber does
                     // not delay the reply. It starts only after the file has been written, so
@@ -220,6 +226,8 @@ namespace MelneTra.WeebitData
             }
             catch (Exception e)
             {
+                // What the failed call changed in memory goes back to the saved state.
+                dtData.RejectChanges();
                 using (var clt = new ModuleStatusSvcClient())
                 {
                     var msg = new StatusMsg();
@@ -250,11 +258,11 @@ namespace MelneTra.WeebitData
                 row["height"] = weebit.Height;
                 row["color"] = weebit.WeebitColor;
                 row["type"] = (int)weebit.Type;
-                // The row is added before the write, so if WriteXml fails the new row stays in
-                // memory although false is returned.
+                // The row is added before the write; if WriteXml fails, the catch rejects it.
                 dtData.Rows.Add(row);
                 string pgmPath = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
                 dtData.WriteXml(pgmPath + "\\WeebitData.xml", XmlWriteMode.WriteSchema);
+                dtData.AcceptChanges();
                 retval = true;
                 // A duplicate name violates the unique constraint on the name column, so Rows.Add
                 // throws. Nothing is written or published in that case and the method returns
@@ -264,6 +272,8 @@ namespace MelneTra.WeebitData
 
             catch (Exception e)
             {
+                // What the failed call changed in memory goes back to the saved state.
+                dtData.RejectChanges();
                 using (var clt = new ModuleStatusSvcClient())
                 {
                     var msg = new StatusMsg();
@@ -382,29 +392,30 @@ namespace MelneTra.WeebitData
             private void Publish()
             {
                 List<IWeebitChangedHandler> removelist = new List<IWeebitChangedHandler>();
+                IWeebitChangedHandler[] current;
 
-                // The lock keeps Subscribe and Unsubscribe from changing the list while it is
-                // being enumerated.
+                // The callbacks run on a copy, outside the lock, so a slow subscriber does not
+                // hold up Subscribe and Unsubscribe.
                 lock (parent.subscribers)
-                {
-                    foreach (IWeebitChangedHandler handler in parent.subscribers)
-                    {
-                        try
-                        {
-                            handler.DataChanged();
-                        }
-                        catch (Exception)
-                        {
-                            // A subscriber whose callback throws is collected here and removed
-                            // after the loop, because removing it inside the foreach would break
-                            // the enumeration.
-                            removelist.Add(handler);
-                        }
-                    }
+                    current = parent.subscribers.ToArray();
 
+                foreach (IWeebitChangedHandler handler in current)
+                {
+                    try
+                    {
+                        handler.DataChanged();
+                    }
+                    catch (Exception)
+                    {
+                        // A subscriber whose callback throws is collected here and removed
+                        // after the loop, under the lock.
+                        removelist.Add(handler);
+                    }
+                }
+
+                lock (parent.subscribers)
                     foreach (IWeebitChangedHandler handler in removelist)
                         parent.subscribers.Remove(handler);
-                }
             }            
         }      
     }
