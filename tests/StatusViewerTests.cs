@@ -61,6 +61,29 @@ namespace MelneTra.Tests
                 for (int i = 0; i < 4; i++)
                     Assert.Equal(new Point(i % perRow * w, i / perRow * h), viewer.Controls[i].Location);
                 Assert.True(perRow < 4);
+
+                // A tile taken away leaves the listener open: the sender's next message makes a
+                // new tile.
+                viewer.Controls.Remove(alpha);
+                Send("Alpha", StateIndicator.Idle, "five");
+                Assert.True(SystemFixture.WaitFor(() => viewer.Controls.ContainsKey("Alpha")));
+                form.Close();
+            });
+        }
+
+        [Fact]
+        public void OlderViewerTakesTheMessagesOfTheSenders()
+        {
+            SystemFixture.OnUiThread(() =>
+            {
+                // It listens at baseAddress, with its endpoint from the config.
+                viewer::MelneTra.StatusViewerCtl.StatusViewer viewer = new viewer::MelneTra.StatusViewerCtl.StatusViewer();
+                Form form = new Form();
+                form.Controls.Add(viewer);
+                form.Show();
+                using (ModuleStatusSvcClient client = new ModuleStatusSvcClient(new NetTcpBinding(), new EndpointAddress("net.tcp://localhost:9012/ModuleStatus")))
+                    client.ProcessMessage(new StatusMsg { sender = "Old", state = StateIndicator.Alarm, msg = "one" });
+                Assert.True(SystemFixture.WaitFor(() => viewer.Controls.ContainsKey("Old") && Header(viewer.Controls["Old"]) == Color.Red));
                 form.Close();
             });
         }

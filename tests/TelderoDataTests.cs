@@ -41,8 +41,13 @@ namespace MelneTra.Tests
             Assert.Equal(9, telderos.GetTeldero("mix").Recipe[1].CenterX);
             Assert.Equal("second", new TelderoDataSvc().GetTeldero("mix").Description);
 
+            // A failed change leaves nothing of itself behind.
+            saved.Description = "third";
             saved.Recipe[0].ID = 999;
             Assert.False(telderos.UpdateTeldero(saved));
+            Assert.Equal("second", telderos.GetTeldero("mix").Description);
+            Assert.False(telderos.NewTeldero(new TelderoData { Name = "bare" }));
+            Assert.Null(telderos.GetTeldero("bare"));
             // The tables were built without a file, and built whole.
             Assert.Equal(0, system.Received("TelderoData", m => m.msg.StartsWith("Failed to initialize")));
         }
