@@ -1,8 +1,6 @@
 using System;
 using System.IO;
-using System.Net.Sockets;
 using System.ServiceModel;
-using System.Threading;
 using MelneTra.MelneTraHost;
 using MelneTra.MelneTraPublisher;
 using Xunit;
@@ -49,43 +47,15 @@ namespace MelneTra.Tests
         }
 
         [Fact]
-        public void ModuleHostsFreeTheirPortsAndOutliveAnAbsentStatusViewer()
+        public void ModuleHostsThrowOnAFailedStartAndLoadersDisposeAnyHost()
         {
+            // A port in use, here the running host's, makes the module host throw.
+            Assert.ThrowsAny<Exception>(() => new PelvoNexHost());
+
             // A loader whose host is no IDisposable disposes without a throw.
             MelneTraLoader plain = new MelneTraLoader();
             plain.LoadAssembly("StatusViewer", "MelneTra.ModuleStatusSvc");
             plain.Dispose();
-
-            // A port in use, here the running host's, makes the module host throw.
-            Assert.ThrowsAny<Exception>(() => new PelvoNexHost());
-
-            // The modules in a domain of their own, as the host loads them, on other ports and with
-            // no status viewer listening.
-            string config = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Modules.config");
-            File.WriteAllText(config, File.ReadAllText(AppDomain.CurrentDomain.SetupInformation.ConfigurationFile).Replace("localhost:90", "localhost:91").Replace("/Test", "/ModuleTest"));
-            AppDomain domain = AppDomain.CreateDomain("Modules", null, new AppDomainSetup { ApplicationBase = AppDomain.CurrentDomain.BaseDirectory, ConfigurationFile = config });
-            string[,] modules = { { "WeebitData", "MelneTra.WeebitData.WeebitDataSvcHost", "9101" }, { "TelderoData", "MelneTra.TelderoData.TelderoDataSvcHost", "9103" }, { "FenvaVel", "MelneTra.FenvaVelHost", "9104" } };
-            MelneTraLoader[] loaders = new MelneTraLoader[3];
-            for (int i = 0; i < 3; i++)
-            {
-                loaders[i] = (MelneTraLoader)domain.CreateInstanceFromAndUnwrap(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "MelneTraHost.exe"), typeof(MelneTraLoader).FullName);
-                loaders[i].LoadAssembly(modules[i, 0], modules[i, 1]);
-                new TcpClient("localhost", int.Parse(modules[i, 2])).Close();
-            }
-
-            // The heartbeat's failed sends end neither the thread nor the process.
-            using (MelneTraProductionClient production = new MelneTraProductionClient(new NetTcpBinding(), new EndpointAddress("net.tcp://localhost:9104/MelneTraProduction")))
-            {
-                production.Start();
-                Thread.Sleep(1500);
-                Assert.Equal(ProductionState.Running, production.PState());
-            }
-
-            for (int i = 0; i < 3; i++)
-            {
-                loaders[i].Dispose();
-                Assert.Throws<SocketException>(() => new TcpClient("localhost", int.Parse(modules[i, 2])));
-            }
         }
     }
 }

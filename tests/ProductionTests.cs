@@ -32,6 +32,20 @@ namespace MelneTra.Tests
                 Assert.Equal(ProductionState.Running, client.PState());
                 client.Stop();
                 Assert.Equal(ProductionState.Stopped, client.PState());
+
+                // With no status viewer listening, the heartbeat's failed sends leave the host up.
+                system.StatusListening(false);
+                try
+                {
+                    client.Start();
+                    Thread.Sleep(1500);
+                    Assert.Equal(ProductionState.Running, client.PState());
+                    client.Stop();
+                }
+                finally
+                {
+                    system.StatusListening(true);
+                }
             }
         }
     }

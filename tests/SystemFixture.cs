@@ -22,7 +22,8 @@ namespace MelneTra.Tests
     public sealed class SystemFixture : IDisposable
     {
         readonly List<Status.MessageEvent> messages = new List<Status.MessageEvent>();
-        readonly ServiceHost statusHost;
+        readonly Status.ModuleStatusSvc status = new Status.ModuleStatusSvc();
+        ServiceHost statusHost;
         readonly Process host;
 
         public SystemFixture()
@@ -31,10 +32,8 @@ namespace MelneTra.Tests
             File.Delete(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "WeebitData.xml"));
             File.Delete(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "TelderoData.xml"));
 
-            Status.ModuleStatusSvc status = new Status.ModuleStatusSvc();
             status.MsgReceived += (s, e) => { lock (messages) messages.Add((Status.MessageEvent)e); };
-            statusHost = new ServiceHost(status, new Uri("net.tcp://localhost:9010/ModuleStatus"));
-            statusHost.Open();
+            StatusListening(true);
 
             // The host writes to a file: with its output read through a pipe, the modules'
             // listeners under Mono now and then stopped accepting.
@@ -64,6 +63,20 @@ namespace MelneTra.Tests
         public int Received(string sender, Func<Status.MessageEvent, bool> match)
         {
             lock (messages) return messages.Count(m => m.sender == sender && match(m));
+        }
+
+        /// <summary>
+        /// Opens or closes the status listener, as a status viewer that runs or doesn't.
+        /// </summary>
+        public void StatusListening(bool listening)
+        {
+            if (!listening)
+            {
+                statusHost.Close();
+                return;
+            }
+            statusHost = new ServiceHost(status, new Uri("net.tcp://localhost:9010/ModuleStatus"));
+            statusHost.Open();
         }
 
         public void Dispose()
