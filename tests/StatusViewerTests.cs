@@ -11,10 +11,11 @@ namespace MelneTra.Tests
 {
     public class StatusViewerTests
     {
-        static void Send(string sender, StateIndicator state, string msg)
+        static void Send(string sender, StateIndicator state, string msg, int port = 9011)
         {
-            // The sender's side, as the modules report: the viewer listens at baseMQAddress.
-            using (ModuleStatusSvcClient client = new ModuleStatusSvcClient(new NetTcpBinding(), new EndpointAddress("net.tcp://localhost:9011/ModuleStatus")))
+            // The sender's side, as the modules report: the viewer listens at baseMQAddress, the
+            // older one at baseAddress.
+            using (ModuleStatusSvcClient client = new ModuleStatusSvcClient(new NetTcpBinding(), new EndpointAddress("net.tcp://localhost:" + port + "/ModuleStatus")))
                 client.ProcessMessage(new StatusMsg { sender = sender, state = state, msg = msg });
         }
 
@@ -81,8 +82,7 @@ namespace MelneTra.Tests
                 Form form = new Form();
                 form.Controls.Add(viewer);
                 form.Show();
-                using (ModuleStatusSvcClient client = new ModuleStatusSvcClient(new NetTcpBinding(), new EndpointAddress("net.tcp://localhost:9012/ModuleStatus")))
-                    client.ProcessMessage(new StatusMsg { sender = "Old", state = StateIndicator.Alarm, msg = "one" });
+                Send("Old", StateIndicator.Alarm, "one", 9012);
                 Assert.True(SystemFixture.WaitFor(() => viewer.Controls.ContainsKey("Old") && Header(viewer.Controls["Old"]) == Color.Red));
                 form.Close();
             });
