@@ -100,7 +100,7 @@ namespace MelneTra.Tests
                 Assert.Equal("line 2", Lines(tile)[0]);
 
                 tile.State = Color.Red;
-                SystemFixture.Field<ToolStripMenuItem>(tile, "toolStripMenuItem1").PerformClick();
+                SystemFixture.Field<ToolStripMenuItem>(tile, "clearAlarmToolStripMenuItem").PerformClick();
                 Assert.Equal(SystemColors.Control, Header(tile));
                 SystemFixture.Field<ToolStripMenuItem>(tile, "hideDisplayToolStripMenuItem").PerformClick();
                 Assert.False(tile.Visible);

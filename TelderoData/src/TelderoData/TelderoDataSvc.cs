@@ -194,9 +194,9 @@ namespace MelneTra.TelderoData
 
                     // Items are matched by the numeric weebleid, never by name, so renaming a
                     // teldero would not orphan its items.
-                    DataRow[] wbItens = dsData.Tables["TelderoItems"].Select("weebleid=" + Convert.ToInt32(selected[0]["id"]).ToString());
+                    DataRow[] wbItems = dsData.Tables["TelderoItems"].Select("weebleid=" + Convert.ToInt32(selected[0]["id"]).ToString());
 
-                    foreach (DataRow dr in wbItens)
+                    foreach (DataRow dr in wbItems)
                     {
                         TelderoItem wdItem = new TelderoItem();
                         wdItem.ID = Convert.ToInt32(dr["id"]);
@@ -240,9 +240,9 @@ namespace MelneTra.TelderoData
                 // Now get its items into our collection:
                 List<TelderoItem> itemsList = new List<TelderoItem>();
 
-                DataRow[] wbItens = dsData.Tables["TelderoItems"].Select("weebleid=" + Convert.ToInt32(dr["id"]).ToString());
+                DataRow[] wbItems = dsData.Tables["TelderoItems"].Select("weebleid=" + Convert.ToInt32(dr["id"]).ToString());
 
-                foreach (DataRow wdr in wbItens)
+                foreach (DataRow wdr in wbItems)
                 {
                     TelderoItem wdItem = new TelderoItem();
                     wdItem.ID = Convert.ToInt32(wdr["id"]);

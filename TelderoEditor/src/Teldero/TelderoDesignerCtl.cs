@@ -146,7 +146,7 @@ namespace MelneTra.Teldero
                     if (!di.isPinned)
                     {
                         selectedItem = di;
-                        RectangleF rect = GetSceenItemRect(di);
+                        RectangleF rect = GetScreenItemRect(di);
                         cursorPosition = new PointF(e.X, e.Y);
                         pictureBox1.Invalidate();
                     }
@@ -207,7 +207,7 @@ namespace MelneTra.Teldero
                 {
                     format.FormatFlags = StringFormatFlags.DirectionVertical;
                 }
-                RectangleF rect = GetSceenItemRect(di);
+                RectangleF rect = GetScreenItemRect(di);
                 
                 SizeF s = e.Graphics.MeasureString(di.ItemName, fnt,new SizeF(rect.Width,rect.Height),format);
                     
@@ -243,7 +243,7 @@ namespace MelneTra.Teldero
         {
             float ptDifX=pt.X-cursorPosition.X;
             float ptDifY=pt.Y-cursorPosition.Y;
-            RectangleF rect = GetSceenItemRect(selectedItem);
+            RectangleF rect = GetScreenItemRect(selectedItem);
             if(rect.Left + ptDifX <0)
                 ptDifX = -rect.Left; 
             if(rect.Top + ptDifY <0)
@@ -257,7 +257,7 @@ namespace MelneTra.Teldero
             {
                 if (di.isPinned)
                 {
-                    RectangleF intRect = GetSceenItemRect(di);
+                    RectangleF intRect = GetScreenItemRect(di);
                     if (intRect.IntersectsWith(rect))
                     {
                         isIntersection = true;
@@ -297,7 +297,7 @@ namespace MelneTra.Teldero
         /// example, size 4x2 at centre (2,1) with zoom 10 gives (0,0,40,20); rotated it gives Left
         /// 10, Top -10, 20 wide and 40 high.
         /// </summary>
-        private RectangleF GetSceenItemRect(DesignerItem di)
+        private RectangleF GetScreenItemRect(DesignerItem di)
         {
             float width;
             float height;
@@ -331,7 +331,7 @@ namespace MelneTra.Teldero
             item = null;
             foreach (DesignerItem di in telderoItems)
             {
-                RectangleF r = GetSceenItemRect(di);
+                RectangleF r = GetScreenItemRect(di);
                 if (r.Contains(pt))
                 {
                     item = di;

@@ -9,7 +9,7 @@ namespace MelneTra.StatusViewer
         private System.Windows.Forms.ListBox listMessages;
         private System.Windows.Forms.Label labelName;
         private System.Windows.Forms.ContextMenuStrip contextMenuStrip1;
-        private System.Windows.Forms.ToolStripMenuItem toolStripMenuItem1;
+        private System.Windows.Forms.ToolStripMenuItem clearAlarmToolStripMenuItem;
         private System.Windows.Forms.ToolStripMenuItem hideDisplayToolStripMenuItem;
 
         /// <summary> 
@@ -37,7 +37,7 @@ namespace MelneTra.StatusViewer
             this.listMessages = new System.Windows.Forms.ListBox();
             this.labelName = new System.Windows.Forms.Label();
             this.contextMenuStrip1 = new System.Windows.Forms.ContextMenuStrip(this.components);
-            this.toolStripMenuItem1 = new System.Windows.Forms.ToolStripMenuItem();
+            this.clearAlarmToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.hideDisplayToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.contextMenuStrip1.SuspendLayout();
             this.SuspendLayout();
@@ -69,17 +69,17 @@ namespace MelneTra.StatusViewer
             // contextMenuStrip1
             // 
             this.contextMenuStrip1.Items.AddRange(new System.Windows.Forms.ToolStripItem[] {
-            this.toolStripMenuItem1,
+            this.clearAlarmToolStripMenuItem,
             this.hideDisplayToolStripMenuItem});
             this.contextMenuStrip1.Name = "contextMenuStrip1";
             this.contextMenuStrip1.Size = new System.Drawing.Size(159, 48);
             // 
-            // toolStripMenuItem1
+            // clearAlarmToolStripMenuItem
             // 
-            this.toolStripMenuItem1.Name = "toolStripMenuItem1";
-            this.toolStripMenuItem1.Size = new System.Drawing.Size(158, 22);
-            this.toolStripMenuItem1.Text = "Clear Alarm";
-            this.toolStripMenuItem1.Click += new System.EventHandler(this.toolStripMenuItem1_Click);
+            this.clearAlarmToolStripMenuItem.Name = "clearAlarmToolStripMenuItem";
+            this.clearAlarmToolStripMenuItem.Size = new System.Drawing.Size(158, 22);
+            this.clearAlarmToolStripMenuItem.Text = "Clear Alarm";
+            this.clearAlarmToolStripMenuItem.Click += new System.EventHandler(this.clearAlarmToolStripMenuItem_Click);
             // 
             // hideDisplayToolStripMenuItem
             // 

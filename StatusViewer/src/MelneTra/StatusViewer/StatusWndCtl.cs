@@ -42,7 +42,7 @@ namespace MelneTra.StatusViewer
             listMessages.Height = this.Height - labelName.Height;
         }
 
-        private void toolStripMenuItem1_Click(object sender, EventArgs e)
+        private void clearAlarmToolStripMenuItem_Click(object sender, EventArgs e)
         {
             // Back to the header colour the designer gives.
             labelName.BackColor = System.Drawing.SystemColors.Control;
