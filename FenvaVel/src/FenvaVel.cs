@@ -35,7 +35,7 @@ namespace MelneTra
              return productionState;
          }
 
-      public void Stop()
+         public void Stop()
          {
              stopStatus = true;
              // Join can wait up to one five second sleep plus one send, because the loop only sees

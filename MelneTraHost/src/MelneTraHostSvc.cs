@@ -91,12 +91,10 @@ namespace MelneTra.MelneTraHost
 			{
 				ModulesSection section = ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None).GetSection("MelneTraModules") as ModulesSection;
 
-				ModulesCollection Modules = section.Modules;
-
 				AppDomainSetup appDomToSetUp = new AppDomainSetup();
 				appDomToSetUp.ApplicationBase = AppDomain.CurrentDomain.BaseDirectory;
 
-				foreach (ModuleElement module in Modules)
+				foreach (ModuleElement module in section.Modules)
 				{
 					// Only the first configured entry with this name is loaded; an unknown name
 					// loads nothing and reports nothing.
@@ -166,9 +164,7 @@ namespace MelneTra.MelneTraHost
 			{
 				ModulesSection section = ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None).GetSection("MelneTraModules") as ModulesSection;
 
-				ModulesCollection Modules = section.Modules;
-
-				foreach (ModuleElement module in Modules)
+				foreach (ModuleElement module in section.Modules)
 				{
 					configuredmodules.Add(module.Name);
 				}
@@ -208,14 +204,12 @@ namespace MelneTra.MelneTraHost
 				// since the start appear.
 				ModulesSection section = ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None).GetSection("MelneTraModules") as ModulesSection;
 
-				ModulesCollection Modules = section.Modules;
-
 				AppDomainSetup appDomToSetUp = new AppDomainSetup();
 				appDomToSetUp.ApplicationBase = AppDomain.CurrentDomain.BaseDirectory;
 
 				// One failing module stops the loop, so modules listed after it stay unloaded
 				// until Reload or Load.
-				foreach (ModuleElement module in Modules)
+				foreach (ModuleElement module in section.Modules)
 				{
 					//Create an appdomain for the module
 					AppDomain newDomain = AppDomain.CreateDomain(module.Name);

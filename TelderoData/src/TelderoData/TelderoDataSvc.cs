@@ -157,10 +157,6 @@ namespace MelneTra.TelderoData
             }
         }
 
-        #region Future Methods
-
-        #endregion
-
         #region TelderoData methods
 
         /// <summary>
@@ -433,9 +429,8 @@ namespace MelneTra.TelderoData
         {
             DataTable dtTeldero = new DataTable("Weebles");
 
-            DataColumn column = null;
             // Column #1
-            column = new DataColumn();
+            DataColumn column = new DataColumn();
             // Ids start at 1 and grow by 1. They are read-only so callers cannot set them.
             column.DataType = System.Type.GetType("System.Int32");
             column.ColumnName = "id";
@@ -483,10 +478,8 @@ namespace MelneTra.TelderoData
         {
             DataTable dtTelderoItems = new DataTable("TelderoItems");
 
-            DataColumn column = null;
-
             // Column #1
-            column = new DataColumn();
+            DataColumn column = new DataColumn();
             // Item ids are unique across all weebles, which lets UpdateTeldero find an item by id
             // alone.
             column.DataType = System.Type.GetType("System.Int32");

@@ -110,7 +110,7 @@ namespace MelneTra.Teldero
         /// </summary>
         public void SetZoom(float zoomVal)
         {
-            zoomFactor = zoomVal*2;
+            zoomFactor = zoomVal*ZF;
             pictureBox1.Invalidate();
         }
 
@@ -146,7 +146,6 @@ namespace MelneTra.Teldero
                     if (!di.isPinned)
                     {
                         selectedItem = di;
-                        RectangleF rect = GetScreenItemRect(di);
                         cursorPosition = new PointF(e.X, e.Y);
                         pictureBox1.Invalidate();
                     }
@@ -226,7 +225,7 @@ namespace MelneTra.Teldero
                 }
                 using (fill)
                     e.Graphics.FillRectangle(fill, rect.Left, rect.Top, rect.Width, rect.Height);
-                    e.Graphics.DrawString(di.ItemName, fnt, br, (float)((float)rect.Left+((float)rect.Width-s.Width)/2), (float)((float)rect.Top+((float)rect.Height-s.Height)/2),format);
+                e.Graphics.DrawString(di.ItemName, fnt, br, rect.Left+(rect.Width-s.Width)/2, rect.Top+(rect.Height-s.Height)/2,format);
             }
         }
 

@@ -111,10 +111,9 @@ namespace MelneTra.StatusViewer
                 this.Invoke(new EventHandler(handler_MsgReceived), sender, e);
                 return;
             }
-            Control[] cArr = null;
             // Tiles are found by Name, which is set to the sender, so each sender gets one tile;
             // on several matches the first is used.
-            cArr = this.Controls.Find(((MessageEvent)e).sender, true);
+            Control[] cArr = this.Controls.Find(((MessageEvent)e).sender, true);
             if (cArr.Length > 0)
             {
                 ((StatusWndCtl)cArr[0]).Status = ((MessageEvent)e).msg;

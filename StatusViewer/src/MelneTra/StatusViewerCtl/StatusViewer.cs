@@ -46,10 +46,9 @@ namespace MelneTra.StatusViewerCtl
 
         void handler_MsgReceived(object sender, EventArgs e)
         {
-            Control[] controls = new Control[1];
             // A sender's panel is found by control name, which is set to the sender string when
             // the panel is created.
-            controls = Controls.Find(((MessageEvent)e).sender, true);
+            Control[] controls = Controls.Find(((MessageEvent)e).sender, true);
             if (controls.Length > 0)
             {
                 ((StatusWndCtl)controls[0]).Status = ((MessageEvent)e).msg;

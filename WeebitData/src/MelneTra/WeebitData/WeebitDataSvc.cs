@@ -221,7 +221,7 @@ namespace MelneTra.WeebitData
                     // Notification runs on its own thread so a slow or unreachable subscriber does
                     // not delay the reply. It starts only after the file has been written, so
                     // subscribers that re-read see the saved state.
-                    var thread = new PublishingThread(this);
+                    new PublishingThread(this);
                 }
             }
             catch (Exception e)
@@ -267,7 +267,7 @@ namespace MelneTra.WeebitData
                 // A duplicate name violates the unique constraint on the name column, so Rows.Add
                 // throws. Nothing is written or published in that case and the method returns
                 // false.
-                var thread = new PublishingThread(this);
+                new PublishingThread(this);
             }
 
             catch (Exception e)
@@ -293,8 +293,7 @@ namespace MelneTra.WeebitData
         /// </summary>
         void CreateTableSchema()
         {
-            DataColumn col = null;
-            col = new DataColumn();
+            DataColumn col = new DataColumn();
             col.DataType = System.Type.GetType("System.Int32");
             col.ColumnName = "id";
             col.ReadOnly = true;
